@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine: the creature object, its components and the delivery of messages.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 
 namespace UnityEngine
@@ -40,14 +41,14 @@ namespace UnityEngine
         public void SendMessage(string methodName)
         {
             bool received = false;
-            foreach (Component component in components)
+            foreach (MonoBehaviour behaviour in components.OfType<MonoBehaviour>())
             {
-                for (Type type = component.GetType(); type != typeof(Component); type = type.BaseType)
+                for (Type type = behaviour.GetType(); type != typeof(MonoBehaviour); type = type.BaseType)
                 {
                     MethodInfo method = type.GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
                     if (method != null)
                     {
-                        method.Invoke(component, null);
+                        method.Invoke(behaviour, null);
                         received = true;
                         break;
                     }
