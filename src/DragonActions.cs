@@ -456,9 +456,9 @@ public class DragonActions : MonoBehaviour
             case SIGNAL_DIVE:
                 return AnimationsForwardDive[0][0];
             default:
-                // The upper bound of Random.Range(int, int) is exclusive, so this returns one of
-                // entries 0 to 3 of AnimationsForward.
-                return AnimationsForward[UnityEngine.Random.Range(0, 4)][0];
+                // The upper bound of Random.Range(int, int) is exclusive, so this returns any
+                // entry of AnimationsForward.
+                return AnimationsForward[UnityEngine.Random.Range(0, AnimationsForward.Length)][0];
         }
     }
 

@@ -11,7 +11,7 @@ using Xunit;
 /// </summary>
 public class DragonTests
 {
-    private const string ForwardLoops = "Float01 Float02 Float03 Fly01";
+    private const string ForwardLoops = "Float01 Float02 Float03 Fly01 Fly02";
 
     private static string Run(string commands)
     {
@@ -67,6 +67,15 @@ public class DragonTests
         Assert.Equal(new[] { "Still", transition }, clips.Take(2));
         Assert.True(clips.Count > 2);
         Assert.All(clips.Skip(2), clip => Assert.Contains(clip, loops.Split(' ')));
+    }
+
+    [Fact]
+    public void ForwardFlightPlaysEveryForwardLoop()
+    {
+        // About a hundred picks, so a loop that can be picked is all but sure to show.
+        string output = Run("click 122 570\nwait 120\n");
+
+        Assert.Equal(ForwardLoops.Split(' '), Clips(output).Skip(2).Select(c => c.clip).Distinct().OrderBy(c => c));
     }
 
     [Fact]
