@@ -40,8 +40,7 @@ public class DragonActions : MonoBehaviour
     private const int SIGNAL_RISE = 2;
     private const int SIGNAL_DIVE = 3;
     /// <summary>
-    /// Movement signals. The event listeners further down switch on the raw numbers 2 to 9, so
-    /// renumbering these breaks those switches unless the literals are changed too.
+    /// Movement signals.
     /// </summary>
     private const int SIGNAL_STOP = 1;
     private const int SIGNAL_FORWARD = 2;
@@ -722,18 +721,17 @@ public class DragonActions : MonoBehaviour
     private void _EventOnForwardEnd()
     {
         // The local is named animation and hides the inherited animation member, so the component
-        // is reached through this.animation below. The numbers are SIGNAL_FORWARD,
-        // SIGNAL_FORWARDLEFT and SIGNAL_FORWARDRIGHT.
+        // is reached through this.animation below.
         string animation = string.Empty;
         switch (stMovement)
         {
-            case 2:
+            case SIGNAL_FORWARD:
                 animation = _getForwardAnimation();
                 break;
-            case 6:
+            case SIGNAL_FORWARDLEFT:
                 animation = _getForwardLeftAnimation();
                 break;
-            case 7:
+            case SIGNAL_FORWARDRIGHT:
                 animation = _getForwardRightAnimation();
                 break;
         }
@@ -754,14 +752,13 @@ public class DragonActions : MonoBehaviour
         string animation = string.Empty;
         switch (stMovement)
         {
-            // These numbers are SIGNAL_LEFT, SIGNAL_FORWARDLEFT and SIGNAL_BACKLEFT.
-            case 3:
+            case SIGNAL_LEFT:
                 animation = _getLeftAnimation();
                 break;
-            case 6:
+            case SIGNAL_FORWARDLEFT:
                 animation = _getForwardLeftAnimation();
                 break;
-            case 8:
+            case SIGNAL_BACKLEFT:
                 animation = _getBackLeftAnimation();
                 break;
         }
@@ -776,14 +773,13 @@ public class DragonActions : MonoBehaviour
         string animation = string.Empty;
         switch (stMovement)
         {
-            // These numbers are SIGNAL_RIGHT, SIGNAL_FORWARDRIGHT and SIGNAL_BACKRIGHT.
-            case 4:
+            case SIGNAL_RIGHT:
                 animation = _getRightAnimation();
                 break;
-            case 7:
+            case SIGNAL_FORWARDRIGHT:
                 animation = _getForwardRightAnimation();
                 break;
-            case 9:
+            case SIGNAL_BACKRIGHT:
                 animation = _getBackRightAnimation();
                 break;
         }
@@ -798,14 +794,13 @@ public class DragonActions : MonoBehaviour
         string animation = string.Empty;
         switch (stMovement)
         {
-            // These numbers are SIGNAL_BACK, SIGNAL_BACKLEFT and SIGNAL_BACKRIGHT.
-            case 5:
+            case SIGNAL_BACK:
                 animation = _getBackAnimation();
                 break;
-            case 8:
+            case SIGNAL_BACKLEFT:
                 animation = _getBackLeftAnimation();
                 break;
-            case 9:
+            case SIGNAL_BACKRIGHT:
                 animation = _getBackRightAnimation();
                 break;
         }
