@@ -14,8 +14,8 @@ public class DragonBehaviour : DragonActions
     private string strFPS;
     private string strSignalText = string.Empty;
 
-    private int joytickX;
-    private int joytickY;
+    private int joystickX;
+    private int joystickY;
     private int buttonSize = 75;
 
     void Update()
@@ -45,10 +45,10 @@ public class DragonBehaviour : DragonActions
         // below rely on.
         base.Start();
 
-        joytickX = 10;
+        joystickX = 10;
         // Places the three rows of buttons at the bottom-left with a 10 px margin. For example, a
         // 1080 px high screen gives 1080 - 225 - 10 = 845.
-        joytickY = Screen.height - buttonSize * 3 - 10;
+        joystickY = Screen.height - buttonSize * 3 - 10;
 
         timeleft = updateInterval;
 
@@ -63,55 +63,55 @@ public class DragonBehaviour : DragonActions
 
         // The 3x3 grid mirrors the directions. Diagonal corners have no label, and the centre is
         // Stop.
-        if (GUI.Button(new Rect(joytickX, joytickY, buttonSize, buttonSize), string.Empty))
+        if (GUI.Button(new Rect(joystickX, joystickY, buttonSize, buttonSize), string.Empty))
         {
             OnSignalForwardLeft();
             strSignalText = "SIGNAL FORWARD LEFT";
         }
 
-        if (GUI.Button(new Rect(joytickX + buttonSize, joytickY, buttonSize, buttonSize), "UP"))
+        if (GUI.Button(new Rect(joystickX + buttonSize, joystickY, buttonSize, buttonSize), "UP"))
         {
             OnSignalForward();
             strSignalText = "SIGNAL FORWARD";
         }
 
-        if (GUI.Button(new Rect(joytickX + buttonSize * 2, joytickY, buttonSize, buttonSize), string.Empty))
+        if (GUI.Button(new Rect(joystickX + buttonSize * 2, joystickY, buttonSize, buttonSize), string.Empty))
         {
             OnSignalForwardRight();
             strSignalText = "SIGNAL FORWARD RIGHT";
         }
 
-        if (GUI.Button(new Rect(joytickX, joytickY + buttonSize, buttonSize, buttonSize), "LEFT"))
+        if (GUI.Button(new Rect(joystickX, joystickY + buttonSize, buttonSize, buttonSize), "LEFT"))
         {
             OnSignalLeft();
             strSignalText = "SIGNAL LEFT";
         }
 
-        if (GUI.Button(new Rect(joytickX + buttonSize, joytickY + buttonSize, buttonSize, buttonSize), "STOP"))
+        if (GUI.Button(new Rect(joystickX + buttonSize, joystickY + buttonSize, buttonSize, buttonSize), "STOP"))
         {
             OnSignalStop();
             strSignalText = "SIGNAL STOP";
         }
 
-        if (GUI.Button(new Rect(joytickX + buttonSize * 2, joytickY + buttonSize, buttonSize, buttonSize), "RIGHT"))
+        if (GUI.Button(new Rect(joystickX + buttonSize * 2, joystickY + buttonSize, buttonSize, buttonSize), "RIGHT"))
         {
             OnSignalRight();
             strSignalText = "SIGNAL RIGHT";
         }
 
-        if (GUI.Button(new Rect(joytickX, joytickY + buttonSize * 2, buttonSize, buttonSize), string.Empty))
+        if (GUI.Button(new Rect(joystickX, joystickY + buttonSize * 2, buttonSize, buttonSize), string.Empty))
         {
             OnSignalBackLeft();
             strSignalText = "SIGNAL BACK LEFT";
         }
 
-        if (GUI.Button(new Rect(joytickX + buttonSize, joytickY + buttonSize * 2, buttonSize, buttonSize), "BACK"))
+        if (GUI.Button(new Rect(joystickX + buttonSize, joystickY + buttonSize * 2, buttonSize, buttonSize), "BACK"))
         {
             OnSignalBack();
             strSignalText = "SIGNAL BACK";
         }
 
-        if (GUI.Button(new Rect(joytickX + buttonSize * 2, joytickY + buttonSize * 2, buttonSize, buttonSize), string.Empty))
+        if (GUI.Button(new Rect(joystickX + buttonSize * 2, joystickY + buttonSize * 2, buttonSize, buttonSize), string.Empty))
         {
             OnSignalBackRight();
             strSignalText = "SIGNAL BACK RIGHT";
@@ -123,8 +123,8 @@ public class DragonBehaviour : DragonActions
             Application.Quit();
         }
 
-        // Sits 20 px above the pad, so it moves with joytickY.
-        GUI.Box(new Rect(10, joytickY - 20, buttonSize * 3, 20), strSignalText);
+        // Sits 20 px above the pad, so it moves with joystickY.
+        GUI.Box(new Rect(10, joystickY - 20, buttonSize * 3, 20), strSignalText);
         GUI.Box(new Rect(10, 30, 200, 20), strFPS);
     }
 }
