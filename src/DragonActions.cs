@@ -552,7 +552,7 @@ public class DragonActions : MonoBehaviour
     }
 
     /// <summary>
-    /// No shown method calls this.
+    /// Nothing calls this.
     /// </summary>
     private string _getForwardToDiveAnimation()
     {
